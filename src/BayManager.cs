@@ -344,7 +344,6 @@ public class BayManager : MonoBehaviour
             {
                 UpdateBayTotal();
                 valueSlider.SetActive(false);
-                totalBayValueCounter.totalPerfectValue = totalBayValueCounter.totalPerfectValue + perfectValue;
                 finalAttributedValueTextPlusMinus.text = (totalAttributedValue - totalBayValueCounter.totalPerfectValue).ToString("n0");
                 totalBayValueCounter.baysValuated += 1;
                 bayItemCostText.text = "£" + itemValue.ToString("n0");
@@ -447,7 +446,6 @@ public class BayManager : MonoBehaviour
             {
                 UpdateBayTotalWheat();
                 valueSlider.SetActive(false);
-                totalBayValueCounter.totalPerfectValue = totalBayValueCounter.totalPerfectValue + perfectValue * 150f;
                 finalAttributedValueTextPlusMinus.text = (totalAttributedValue - totalBayValueCounter.totalPerfectValue).ToString("n0");
                 totalBayValueCounter.baysValuated++;
                 bayItemCostText.text = "£" + (itemValue * 150f).ToString("n0");
@@ -573,7 +571,6 @@ public class BayManager : MonoBehaviour
             if (totalBayValueCounter.baysValuated == totalNumberOfBays)
             {
                 UpdateBayTotalStraw();
-                totalBayValueCounter.totalPerfectValue = totalBayValueCounter.totalPerfectValue + perfectValue * 10f;
                 finalAttributedValueTextPlusMinus.text = (totalAttributedValue - totalBayValueCounter.totalPerfectValue).ToString("n0");
                 totalBayValueCounter.baysValuated++;
                 bayItemCostText.text = "£" + (itemValue * 10f).ToString("n0");
@@ -713,7 +710,6 @@ public class BayManager : MonoBehaviour
             {
                 UpdateBayTotalSileage();
                 valueSlider.SetActive(false);
-                totalBayValueCounter.totalPerfectValue = totalBayValueCounter.totalPerfectValue + perfectValue * 250f;
                 finalAttributedValueTextPlusMinus.text = (totalAttributedValue - totalBayValueCounter.totalPerfectValue).ToString("n0");
                 totalBayValueCounter.baysValuated++;
                 bayItemCostText.text = "£" + (itemValue * 250f).ToString("n0");

@@ -167,10 +167,11 @@ public class JobTests
         Assert.Equal("Sub Total: " + amount, bay.totalAttributedValueText.text);
     }
 
-    [Fact]
-    public void TheLastBayEndsTheSaleWithTheChequeAndPostsTheScore()
+    [Theory]
+    [InlineData("0.4", "£38,800", "0")]
+    [InlineData("0.45", "£38,900", "100")]
+    public void TheLastBayEndsTheSaleWithTheChequeAndPostsTheScore(string plainFraction, string cheque, string plusMinus)
     {
-        string plainFraction = "0.4", cheque = "£38,800";
         string team = "Reds " + Guid.NewGuid();
         Play("team " + team);
         foreach ((string bay, string fraction) in new[] { ("plain", plainFraction), ("straw", "0.5"), ("wheat", "0.6666667"), ("silage", "0.5") })
@@ -182,6 +183,7 @@ public class JobTests
         BayManager last = scene.bays["silage"];
         Assert.True(last.finalUI.activeSelf);
         Assert.Equal(cheque, last.chequeText.text);
+        Assert.Equal(plusMinus, last.finalAttributedValueTextPlusMinus.text);
         Assert.False(last.totalAttributedValueBG.activeSelf);
         Assert.False(last.totalAttributedValueText.gameObject.activeSelf);
         Assert.False(last.navButtons.activeSelf);
