@@ -125,8 +125,7 @@ public class BayManager : MonoBehaviour
     /// </summary>
     public void CheckValue(float currentSelectedValue)
     {
-        currentSelectedValue = itemValue;
-        if (currentSelectedValue >= bottomValueAccepted && currentSelectedValue <= topValueAccepted)
+        if (currentSelectedValue >= bottomValueAccepted && itemValue <= topValueAccepted)
         {
             UpdateBayTotal();
             // Only an accepted bay adds to totalBayValue. A rejected or failed bay contributes
@@ -370,6 +369,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotal();
@@ -399,6 +399,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotal();
@@ -470,6 +471,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotalWheat();
@@ -501,6 +503,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotalWheat();
@@ -522,8 +525,7 @@ public class BayManager : MonoBehaviour
     /// </summary>
     public void CheckValueWheat(float currentSelectedValue)
     {
-        currentSelectedValue = itemValue;
-        if (currentSelectedValue >= bottomValueAccepted && currentSelectedValue <= topValueAccepted)
+        if (currentSelectedValue >= bottomValueAccepted && itemValue <= topValueAccepted)
         {
             UpdateBayTotal();
             // Only the total is scaled, and the acceptance test stays on the per-unit itemValue.
@@ -596,6 +598,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotalStraw();
@@ -625,6 +628,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotalStraw();
@@ -659,12 +663,13 @@ public class BayManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Tests the rounded value passed in. Example: an itemValue of 99.6 becomes 100 and is accepted
-    /// with a bottomValueAccepted of 100.
+    /// Tests the rounded value passed in against the lower bound and itemValue against the upper,
+    /// as the caller does. Example: an itemValue of 99.6 becomes 100 and is accepted with a
+    /// bottomValueAccepted of 100.
     /// </summary>
     public void CheckValueStraw(float currentSelectedValue)
     {
-        if (currentSelectedValue >= bottomValueAccepted && currentSelectedValue <= topValueAccepted)
+        if (currentSelectedValue >= bottomValueAccepted && itemValue <= topValueAccepted)
         {
             UpdateBayTotalStraw();
             totalBayValueCounter.totalBayValue = totalBayValueCounter.totalBayValue + (itemValue * 10f);
@@ -734,6 +739,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotalSileage();
@@ -763,6 +769,7 @@ public class BayManager : MonoBehaviour
             {
                 Debug.Log("OUT OF LIVES");
                 totalBayValueCounter.baysValuated++;
+                navButtons.SetActive(true);
                 if (totalBayValueCounter.baysValuated == totalNumberOfBays)
                 {
                     UpdateBayTotalSileage();
@@ -784,8 +791,7 @@ public class BayManager : MonoBehaviour
     /// </summary>
     public void CheckValueSileage(float currentSelectedValue)
     {
-        currentSelectedValue = itemValue;
-        if (currentSelectedValue >= bottomValueAccepted && currentSelectedValue <= topValueAccepted)
+        if (currentSelectedValue >= bottomValueAccepted && itemValue <= topValueAccepted)
         {
             UpdateBayTotalSileage();
             totalBayValueCounter.totalBayValue = totalBayValueCounter.totalBayValue + (itemValue * 250f);

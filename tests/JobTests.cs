@@ -149,7 +149,17 @@ public class JobTests
         Offer("plain", "0.3");
         Assert.Equal(0, plain.bayLives);
         Assert.False(Interactable(plain));
+        Assert.True(plain.navButtons.activeSelf);
         Assert.Equal(1, scene.totals.baysValuated);
+        Assert.Equal(0f, scene.totals.totalBayValue);
+    }
+
+    [Fact]
+    public void AStrawOfferThatRoundsDownOntoTheTopIsTooHighAndAddsNothing()
+    {
+        Play("value straw");
+        Offer("straw", "0.604");
+        Assert.True(scene.bays["straw"].buyerSpeechBubble.activeSelf);
         Assert.Equal(0f, scene.totals.totalBayValue);
     }
 
@@ -157,6 +167,7 @@ public class JobTests
     [InlineData("straw", "0.5", "£500")]
     [InlineData("wheat", "0.6666667", "£30,000")]
     [InlineData("silage", "0.5", "£7,500")]
+    [InlineData("silage", "0.41", "£6,150")]
     public void ScaledLotsAddTheirScaledAmounts(string bayName, string fraction, string amount)
     {
         BayManager bay = scene.bays[bayName];
