@@ -83,7 +83,7 @@ public class BayManager : MonoBehaviour
     /// </summary>
     public void AttributeBayValue(float bayValue)
     {
-        itemValue = bayValue * 1f * topValue;
+        itemValue = bayValue * topValue;
         valueText.text = "£" + itemValue.ToString("n0");
     }
 
@@ -817,7 +817,7 @@ public class BayManager : MonoBehaviour
     /// </summary>
     private void SaveGameOverStuffForOnline()
     {
-        highScoreManager.PostScoresToServer((int)(totalAttributedValue));
+        highScoreManager.PostScoresToServer((int)totalAttributedValue);
         hasPlayedOnce = true;
         // Stored as 1 once any game has reached the end screen. The key is only ever set here,
         // never cleared.
